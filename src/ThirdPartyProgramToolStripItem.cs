@@ -50,6 +50,7 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 this.tsiItems.Visible = false;
             }
+            base.OnDropDownOpened(e);
         }
 
         void miRun_Click(object sender, EventArgs e)
@@ -59,8 +60,16 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 ProgramDetailInfo info = item.Tag as ProgramDetailInfo;
                 // Argument goes to the program as one command-line string, and an empty one starts
-                // it with no arguments.
-                Process.Start(info.Path, info.Argument);
+                // it with no arguments. A path that can't be started is reported rather than thrown,
+                // and the process handle is released at once; the program keeps running.
+                try
+                {
+                    Process.Start(info.Path, info.Argument)?.Dispose();
+                }
+                catch (Win32Exception ex)
+                {
+                    MessageBox.Show("外部程序" + info.Name + "启动失败：" + ex.Message);
+                }
             }
         }
 

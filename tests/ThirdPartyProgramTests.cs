@@ -73,16 +73,39 @@ namespace BRITEZA.RENRILIN.AddIns.Tests
         }
 
         [Fact]
-        public void ClickingAListedProgram_StartsItsPathWithItsArgument()
+        public void ClickingAListedProgram_StartsItsPathWithItsArgument_AndReportsAMissingOne()
         {
             string trace = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            WriteList(Entry("Touch", "/usr/bin/touch", trace));
+            WriteList(Entry("Touch", "/usr/bin/touch", trace), Entry("Gone", trace + ".exe", ""));
+            bool reported = false;
+            EventHandler idle = null;
+            idle = delegate
+            {
+                Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal);
+                if (message != null)
+                {
+                    Application.Idle -= idle;
+                    reported = true;
+                    message.Close();
+                }
+            };
             using (Form host = new Form())
             {
                 ThirdPartyProgramToolStripItem button = ShowToolbar(host);
                 button.ShowDropDown();
-                ((ToolStripMenuItem)button.DropDownItems["tsiItems"]).DropDownItems[0].PerformClick();
+                ToolStripItemCollection items = ((ToolStripMenuItem)button.DropDownItems["tsiItems"]).DropDownItems;
+                items[0].PerformClick();
+                Application.Idle += idle;
+                try
+                {
+                    items[1].PerformClick();
+                }
+                finally
+                {
+                    Application.Idle -= idle;
+                }
             }
+            Assert.True(reported);
 
             for (int i = 0; i < 100 && !File.Exists(trace); i++)
             {
