@@ -59,8 +59,8 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 XmlNode xnn = xd.CreateNode(XmlNodeType.XmlDeclaration, "", "");
                 xd.AppendChild(xnn);
-                XmlElement xele3 = xd.CreateElement("", "Programs", "");
-                xd.AppendChild(xele3);
+                XmlElement root = xd.CreateElement("", "Programs", "");
+                xd.AppendChild(root);
                 xd.Save(ThirdPartyXmlHandler.FilePath);
             }
 

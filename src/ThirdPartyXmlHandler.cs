@@ -166,8 +166,8 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 XmlNode xnn = xd.CreateNode(XmlNodeType.XmlDeclaration, "", "");
                 xd.AppendChild(xnn);
-                XmlElement xele3 = xd.CreateElement("", "Programs", "");
-                xd.AppendChild(xele3);
+                XmlElement root = xd.CreateElement("", "Programs", "");
+                xd.AppendChild(root);
                 xd.Save(FilePath);
             }
             xd.Load(FilePath);
@@ -178,13 +178,13 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 foreach (XmlNode node in nodeList)
                 {
-                    ProgramDetailInfo fn = new ProgramDetailInfo();
+                    ProgramDetailInfo info = new ProgramDetailInfo();
                     // Each entry needs all three children; a missing one makes node[...] null and
                     // this throws.
-                    fn.Name = node["name"].InnerText;
-                    fn.Path = node["url"].InnerText;
-                    fn.Argument = node["argument"].InnerText;
-                    list.Add(fn);
+                    info.Name = node["name"].InnerText;
+                    info.Path = node["url"].InnerText;
+                    info.Argument = node["argument"].InnerText;
+                    list.Add(info);
                 }
             }
             return list;
